@@ -1,0 +1,43 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.UI;
+
+public class LoadTextureFromURL : MonoBehaviour
+{   
+    public string url;
+    public RawImage texture;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (Input.GetKeyDown("o"))
+        {
+        }
+    }
+    public void delayTexture()
+    {
+    }
+
+    IEnumerator GetTexture()
+    {
+        UnityWebRequest www = UnityWebRequestTexture.GetTexture(url);
+        yield return www.SendWebRequest();
+
+        if(www.result != UnityWebRequest.Result.Success)
+        {
+            Debug.Log(www.error);
+        }
+        else 
+        {
+            texture.texture = ((DownloadHandlerTexture)www.downloadHandler).texture;
+            texture.SizeToParent(); 
+        }
+    }
+}
