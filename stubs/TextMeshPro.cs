@@ -3,51 +3,50 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 
-namespace TMPro
+namespace TMPro;
+
+public class TMP_Text : Component
 {
-    public class TMP_Text : Component
-    {
-        public string text;
-    }
+    public string text;
+}
 
-    public class TMP_InputField : Component
-    {
-        public UnityEvent<string> onValueChanged = new UnityEvent<string>();
-        string value = "";
+public class TMP_InputField : Component
+{
+    public UnityEvent<string> onValueChanged = new UnityEvent<string>();
+    string value = "";
 
-        public string text
+    public string text
+    {
+        get => value;
+        set
         {
-            get => value;
-            set
+            this.value = value;
+            onValueChanged.Invoke(value);
+        }
+    }
+}
+
+public class TMP_Dropdown : Component
+{
+    public List<OptionData> options = new List<OptionData>();
+    public UnityEvent<int> onValueChanged = new UnityEvent<int>();
+    int selected;
+
+    public int value
+    {
+        get => selected;
+        set
+        {
+            if (value != selected)
             {
-                this.value = value;
+                selected = value;
                 onValueChanged.Invoke(value);
             }
         }
     }
 
-    public class TMP_Dropdown : Component
+    public class OptionData
     {
-        public List<OptionData> options = new List<OptionData>();
-        public UnityEvent<int> onValueChanged = new UnityEvent<int>();
-        int selected;
-
-        public int value
-        {
-            get => selected;
-            set
-            {
-                if (value != selected)
-                {
-                    selected = value;
-                    onValueChanged.Invoke(value);
-                }
-            }
-        }
-
-        public class OptionData
-        {
-            public string text;
-        }
+        public string text;
     }
 }

@@ -3,70 +3,69 @@ using System;
 using System.Net.Http;
 using StbImageSharp;
 
-namespace UnityEngine.Networking
+namespace UnityEngine.Networking;
+
+public class UnityWebRequest
 {
-    public class UnityWebRequest
+    static readonly HttpClient client = new HttpClient();
+    readonly string url;
+    public Result result;
+    public string error;
+    public DownloadHandler downloadHandler;
+
+    internal UnityWebRequest(string url, DownloadHandler downloadHandler) => (this.url, this.downloadHandler) = (url, downloadHandler);
+
+    // Done at once; the coroutine that yields it goes on next frame.
+    public UnityWebRequest SendWebRequest()
     {
-        static readonly HttpClient client = new HttpClient();
-        readonly string url;
-        public Result result;
-        public string error;
-        public DownloadHandler downloadHandler;
-
-        internal UnityWebRequest(string url, DownloadHandler downloadHandler) => (this.url, this.downloadHandler) = (url, downloadHandler);
-
-        // Done at once; the coroutine that yields it goes on next frame.
-        public UnityWebRequest SendWebRequest()
+        byte[] bytes;
+        try
         {
-            byte[] bytes;
-            try
-            {
-                bytes = client.GetByteArrayAsync(url).GetAwaiter().GetResult();
-            }
-            catch (Exception e)
-            {
-                return Fail(e is HttpRequestException { StatusCode: not null } ? Result.ProtocolError : Result.ConnectionError, e.Message);
-            }
-            try
-            {
-                var image = ImageResult.FromMemory(bytes);
-                ((DownloadHandlerTexture)downloadHandler).texture = new Texture2D(image.Width, image.Height);
-                result = Result.Success;
-                return this;
-            }
-            catch (Exception e)
-            {
-                return Fail(Result.DataProcessingError, e.Message);
-            }
+            bytes = client.GetByteArrayAsync(url).GetAwaiter().GetResult();
         }
-
-        UnityWebRequest Fail(Result failure, string message)
+        catch (Exception e)
         {
-            (result, error) = (failure, message);
+            return Fail(e is HttpRequestException { StatusCode: not null } ? Result.ProtocolError : Result.ConnectionError, e.Message);
+        }
+        try
+        {
+            var image = ImageResult.FromMemory(bytes);
+            ((DownloadHandlerTexture)downloadHandler).texture = new Texture2D(image.Width, image.Height);
+            result = Result.Success;
             return this;
         }
-
-        public enum Result
+        catch (Exception e)
         {
-            InProgress,
-            Success,
-            ConnectionError,
-            ProtocolError,
-            DataProcessingError,
+            return Fail(Result.DataProcessingError, e.Message);
         }
     }
 
-    public class DownloadHandler
+    UnityWebRequest Fail(Result failure, string message)
     {
+        (result, error) = (failure, message);
+        return this;
     }
 
-    public class DownloadHandlerTexture : DownloadHandler
+    public enum Result
     {
-        public Texture2D texture;
+        InProgress,
+        Success,
+        ConnectionError,
+        ProtocolError,
+        DataProcessingError,
     }
+}
 
-    public static class UnityWebRequestTexture
-    {
-        public static UnityWebRequest GetTexture(string uri) => new UnityWebRequest(uri, new DownloadHandlerTexture());
-    }
+public class DownloadHandler
+{
+}
+
+public class DownloadHandlerTexture : DownloadHandler
+{
+    public Texture2D texture;
+}
+
+public static class UnityWebRequestTexture
+{
+    public static UnityWebRequest GetTexture(string uri) => new UnityWebRequest(uri, new DownloadHandlerTexture());
 }
