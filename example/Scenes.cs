@@ -120,7 +120,7 @@ public static class Scenes
         poker.music = Hidden("PokerFaceMusic", 1, canvas)[0];
         Button("PokerFaceButton", canvas, poker.Enable);
         var frame = Make("TextureFrame", canvas);
-        Size(frame, 200, 200);
+        Size(frame, 400, 100);
         Add<LoadTextureFromURL>("LoadTextureFromURL", canvas).texture = Add<RawImage>("Texture", frame.transform);
     }
 

@@ -19,10 +19,12 @@ public class LoadTextureFromURL : MonoBehaviour
     {
         if (Input.GetKeyDown("o"))
         {
+            StartCoroutine(GetTexture());
         }
     }
     public void delayTexture()
     {
+        StartCoroutine(GetTexture());
     }
 
     IEnumerator GetTexture()
