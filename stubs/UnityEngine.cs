@@ -406,7 +406,6 @@ public struct Rect
 
     public Vector2 size
     {
-        get => new Vector2(width, height);
         set => (width, height) = (value.x, value.y);
     }
 }
