@@ -32,7 +32,7 @@ public class CharacterSpritePicker : MonoBehaviour
 
     public void SendRPC()
     {
-            gameObject.GetComponent<PhotonView>().RPC ("UpdateSprite", RpcTarget.All, TempSprite);
+            gameObject.GetComponent<PhotonView>().RPC ("UpdateSprite", RpcTarget.AllViaServer, TempSprite);
     }
 
     public void UpdateCharacterSprite(string SpriteName)

@@ -31,9 +31,9 @@ public class DialogueUpdater : MonoBehaviour
 
                 GetComponent<SoundEffectController>().SendRPC();
 
-                gameObject.GetComponent<PhotonView>().RPC ("UpdateMessage", RpcTarget.All, inputfield.text);
+                gameObject.GetComponent<PhotonView>().RPC ("UpdateMessage", RpcTarget.AllViaServer, inputfield.text);
 
-                gameObject.GetComponent<PhotonView>().RPC ("UpdateImageURL", RpcTarget.All, FindObjectOfType<ImageUpdater>().InputForText);
+                gameObject.GetComponent<PhotonView>().RPC ("UpdateImageURL", RpcTarget.AllViaServer, FindObjectOfType<ImageUpdater>().InputForText);
                 Invoke("delayTextReset", 0.1f);
             }
         }

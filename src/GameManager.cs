@@ -36,7 +36,7 @@ public class GameManager : MonoBehaviour
            if(PhotonNetwork.IsMasterClient)
            {
                Debug.Log(writer); 
-               GetComponent<PhotonView>().RPC("SyncDialogueForEveryoneMasterClient", RpcTarget.All, writer);
+               GetComponent<PhotonView>().RPC("SyncDialogueForEveryoneMasterClient", RpcTarget.All, writer != "" ? writer : dialogueText.text);
                GetComponent<PhotonView>().RPC("SyncSpriteForEveryoneMasterClient", RpcTarget.All, CharacterSprite.sprite.name);
                GetComponent<PhotonView>().RPC("SyncNameForEveryoneMasterClient", RpcTarget.All, nameText.text);
                GetComponent<PhotonView>().RPC("SyncImageForEveryoneMasterClient", RpcTarget.All, FindObjectOfType<ImageUpdater>().InputForText);
@@ -46,6 +46,8 @@ public class GameManager : MonoBehaviour
     [PunRPC]
     public void SyncDialogueForEveryoneMasterClient(string dialogue)
            {
+                if(writer != "")
+                return;
                 dialogueText.text = dialogue;
            }
 
@@ -69,7 +71,7 @@ public class GameManager : MonoBehaviour
 
     IEnumerator GetTexture(string url)
     {
-        UnityWebRequest www = UnityWebRequestTexture.GetTexture(url);
+        using UnityWebRequest www = UnityWebRequestTexture.GetTexture(url);
         yield return www.SendWebRequest();
 
         if(www.result != UnityWebRequest.Result.Success)

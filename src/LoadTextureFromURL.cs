@@ -29,7 +29,7 @@ public class LoadTextureFromURL : MonoBehaviour
 
     IEnumerator GetTexture()
     {
-        UnityWebRequest www = UnityWebRequestTexture.GetTexture(url);
+        using UnityWebRequest www = UnityWebRequestTexture.GetTexture(url);
         yield return www.SendWebRequest();
 
         if(www.result != UnityWebRequest.Result.Success)

@@ -37,8 +37,8 @@ public class SoundEffectController : MonoBehaviour
 
     public void SendRPC()
     {
-        gameObject.GetComponent<PhotonView>().RPC ("UpdateEffect", RpcTarget.All, currentEffect);
-        gameObject.GetComponent<PhotonView>().RPC("RPCSetName", RpcTarget.All, FindObjectOfType<PlayerData>().gameObject.GetComponent<PhotonView>().Owner.NickName);
+        gameObject.GetComponent<PhotonView>().RPC ("UpdateEffect", RpcTarget.AllViaServer, currentEffect);
+        gameObject.GetComponent<PhotonView>().RPC("RPCSetName", RpcTarget.AllViaServer, FindObjectOfType<PlayerData>().gameObject.GetComponent<PhotonView>().Owner.NickName);
         Invoke("Delay", 0.1f);
     }
 

@@ -10,6 +10,7 @@ namespace Photon.Pun;
 public enum RpcTarget
 {
     All,
+    AllViaServer,
 }
 
 public class PunRPC : Attribute
@@ -41,8 +42,14 @@ public class PhotonView : MonoBehaviour
     public Player Owner;
 
     // As PUN runs "All" locally at once: each [PunRPC] method of that name on this object's components.
+    // "AllViaServer" comes back from the server next frame, in the order the server got it.
     public void RPC(string methodName, RpcTarget target, params object[] parameters)
     {
+        if (target == RpcTarget.AllViaServer)
+        {
+            Engine.Later(0, () => RPC(methodName, RpcTarget.All, parameters));
+            return;
+        }
         foreach (var component in gameObject.components.ToList())
         {
             foreach (var method in component.GetType().GetMethods(Engine.All).Where(m => m.Name == methodName && m.IsDefined(typeof(PunRPC), false)))

@@ -5,7 +5,7 @@ using StbImageSharp;
 
 namespace UnityEngine.Networking;
 
-public class UnityWebRequest
+public class UnityWebRequest : IDisposable
 {
     static readonly HttpClient client = new HttpClient();
     readonly string url;
@@ -38,6 +38,11 @@ public class UnityWebRequest
         {
             return Fail(Result.DataProcessingError, e.Message);
         }
+    }
+
+    // The shared HttpClient holds the connection: nothing to release.
+    public void Dispose()
+    {
     }
 
     UnityWebRequest Fail(Result failure, string message)

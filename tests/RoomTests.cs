@@ -21,6 +21,7 @@ public class RoomTests
         gm.GetComponent<DialogueUpdater>().inputfield.text = line;
         Input.Press("return");
         Engine.Frame();
+        Engine.Frame();
     }
 
     static string[] History(GameManager gm) => gm.historyParent.Cast<Transform>().Select(t => t.GetComponent<TMP_Text>().text).ToArray();
@@ -52,11 +53,11 @@ public class RoomTests
         Assert.Equal("Mia", gm.nameText.text);
         Engine.Frame();
         Assert.Equal("H", gm.dialogueText.text);
-        Engine.Run(0.06f);
+        Engine.Run(0.04f);
         Assert.Equal("Hold it!", input.text);
         Engine.Frame();
         Assert.Equal("", input.text);
-        Engine.Frame();
+        Engine.Run(0.04f);
         Assert.Equal("Ho", gm.dialogueText.text);
 
         Send(gm, "Take that!");
@@ -68,6 +69,13 @@ public class RoomTests
         Assert.Single(History(gm));
         Assert.Equal("[Mia] Take that!", Host.Enter("Take that!"));
         Assert.Equal("Mia: Take that!", History(gm)[1]);
+
+        // Another player's line reached the server first: every client types it, and drops this one.
+        gm.GetComponent<PhotonView>().RPC("UpdateMessage", RpcTarget.AllViaServer, "Objection!");
+        Send(gm, "Hold it!");
+        Host.RunUntil(() => gm.canSend);
+        Assert.Equal("Objection!", gm.dialogueText.text);
+        Assert.Equal(3, History(gm).Length);
     }
 
     [Fact]
@@ -76,6 +84,9 @@ public class RoomTests
         var gm = Room();
         Send(gm, "Hold it!");
         Engine.Run(0.1f);
+        gm.GetComponent<PhotonView>().RPC("SyncSceneForEveryone", RpcTarget.All);
+        Host.RunUntil(() => gm.canSend);
+        Assert.Equal("Hold it!", gm.dialogueText.text);
         gm.GetComponent<PhotonView>().RPC("SyncSceneForEveryone", RpcTarget.All);
         Assert.Equal("Hold it!", gm.dialogueText.text);
         Assert.Equal("Mia", gm.nameText.text);
