@@ -43,7 +43,6 @@ public class BackgroundChoice : MonoBehaviour
 
     void DropdownItemSelected(TMP_Dropdown dropdown)
     {
-        int index = dropdown.value;
         GetComponent<PhotonView>().RPC ("Setmusic", RpcTarget.All, dropdown.value);
         
     }

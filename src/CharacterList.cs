@@ -27,7 +27,6 @@ public class CharacterList : MonoBehaviour
             game.SetActive(false);
         }
             CharacterLists[id].SetActive(true);
-            var studentList = CharacterLists[id].GetComponentsInChildren<Button>();
         Invoke("delay", 0.01f);
     }
 

@@ -45,7 +45,6 @@ public class MusicChoice : MonoBehaviour
 
     void DropdownItemSelected(TMP_Dropdown dropdown)
     {
-        int index = dropdown.value;
         GetComponent<PhotonView>().RPC ("Setmusic", RpcTarget.All, dropdown.value);
         
     }
